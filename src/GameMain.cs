@@ -122,7 +122,7 @@ class GameMain : MonoBehaviour
             scorelist.Sort();
 
             // Example: with 3 stored scores, 2 of them lower, this gives 66.67.
-            float ownProcent = (float)placer / scorelist.Count * 100;
+            float ownProcent = (float)placer / Math.Max(scorelist.Count, 1) * 100;
             ownProcent = (float)Math.Round(ownProcent, 2);
 
             GameObject.FindGameObjectWithTag("gui_game_running").GetComponent<Canvas>().enabled = false;
