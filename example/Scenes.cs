@@ -42,6 +42,8 @@ public static class Scenes
         player.AddComponent<ParticleEmitter>();
         player.AddComponent<ParticleSystem>();
         player.AddComponent<PlayerStats>();
+        // The script scales its speeds by the 0.02 s step: 8 units a second on the ground, 10 up
+        // on a jump.
         PlayerControls controls = player.AddComponent<PlayerControls>();
         controls.m_MovementSpeed = 400;
         controls.m_MovementSpeedAir = 100;
@@ -64,6 +66,7 @@ public static class Scenes
         camera.transform.position = new Vector3(25, 3, 10);
         camera.transform.rotation = Quaternion.Euler(0, 270, 0);
         camera.AddComponent<Camera>();
+        // Slow enough for the runner to keep up, and a gentle vertical follow.
         CameraMovement movement = camera.AddComponent<CameraMovement>();
         movement.m_MovementSpeed = 2;
         movement.m_MaxMovementSpeed = 6;
@@ -127,7 +130,7 @@ public static class Scenes
         block.AddComponent<Rigidbody>().isKinematic = true;
         blockBehaviour behaviour = block.AddComponent<blockBehaviour>();
         behaviour.collectible = collectible;
-        behaviour.collectiblePossibility = 40;
+        behaviour.collectiblePossibility = 40; // a collectible now and then
         GameObject part = new GameObject("Part");
         part.tag = "collider";
         part.transform.localScale = block.transform.localScale;
