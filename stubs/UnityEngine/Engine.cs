@@ -212,7 +212,8 @@ namespace UnityEngine
                     if (body.useGravity) body.velocity.y -= 9.81f * Time.fixedDeltaTime;
                     go.transform.position += body.velocity * Time.fixedDeltaTime;
                 }
-                if (go.collider != null && go.collider.enabled) colliders.Add(go.collider);
+                Collider collider = go.collider;
+                if (collider != null && collider.enabled) colliders.Add(collider);
             }
             HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
