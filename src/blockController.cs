@@ -21,6 +21,7 @@ public class blockController : MonoBehaviour {
     float shake_decay = 0f;
 
     Vector3 originPosition;
+    Vector3 shakeOffset;
     Quaternion originRotation;
 
     // Use this for initialization
@@ -107,11 +108,20 @@ public class blockController : MonoBehaviour {
         if (shake_intensity > 0)
         {
             // Jitters position and rotation every frame. Intensity drops by shake_decay each
-            // frame, so 0.2 / 0.012 lasts about 17 frames.
-            this.transform.position += UnityEngine.Random.insideUnitSphere * shake_intensity;
+            // frame, so 0.2 / 0.012 lasts about 17 frames. Each frame's offset is taken back on
+            // the next, and the rotation is restored at the end, so the camera keeps its own path.
+            this.transform.position -= shakeOffset;
+            shakeOffset = UnityEngine.Random.insideUnitSphere * shake_intensity;
+            this.transform.position += shakeOffset;
 
             this.transform.rotation = Quaternion.Euler(originRotation.x + UnityEngine.Random.Range(-shake_intensity, shake_intensity) * .2f, originRotation.y + 270+ UnityEngine.Random.Range(-shake_intensity, shake_intensity) * .2f, originRotation.z + UnityEngine.Random.Range(-shake_intensity, shake_intensity) * .2f);
             shake_intensity -= shake_decay;
+            if (shake_intensity <= 0)
+            {
+                this.transform.position -= shakeOffset;
+                shakeOffset = Vector3.zero;
+                this.transform.rotation = originRotation;
+            }
         }
 
         // The next block is handed out only after the build axis is released past -0.2 and the

@@ -168,13 +168,16 @@ public class JobTests
         Quaternion rotation = block.transform.rotation;
         Run(1, ("Horizontal Rotation Builder", -1));
         Assert.NotEqual(rotation, block.transform.rotation);
+        Quaternion view = Camera.main.transform.rotation;
         Run(1, ("Build", -1));
+        Assert.NotEqual(25, Camera.main.transform.position.x);
         Assert.Equal(Color.white, block.renderer.material.color);
         Assert.Equal(0, block.transform.position.x);
         Assert.False(block.GetComponentInChildren<Collider>().isTrigger);
         Assert.False(block.renderer.enabled);
         Run(40, ("Build", -1));
-        Assert.NotEqual(25, Camera.main.transform.position.x);
+        Assert.Equal(25, Camera.main.transform.position.x, 4);
+        Assert.Equal(view, Camera.main.transform.rotation);
         Assert.Same(block, Cursor());
         Run(1);
         Assert.NotSame(block, Cursor());
