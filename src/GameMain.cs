@@ -283,6 +283,8 @@ class GameMain : MonoBehaviour
             levelChunk.bounds = size;
 
             levelChunk.gameObject.transform.parent = m_levelRootGo.transform;
+            // The bounds were measured where the chunk was made; they move with it.
+            levelChunk.bounds.center += m_nextChunkPosition - levelChunk.gameObject.transform.position;
             levelChunk.gameObject.transform.position = new Vector3(m_nextChunkPosition.x, m_nextChunkPosition.y,m_nextChunkPosition.z);
             // Chunks are laid end to end along z.
             m_nextChunkPosition.z += size.size.z;

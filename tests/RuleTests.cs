@@ -120,6 +120,10 @@ public class RuleTests
         Transform[] chunks = level.Cast<Transform>().ToArray();
         GameObject coin = new GameObject("Coin");
         GameMain.getInstance().AppendDynamicObject(coin);
+        player.transform.position = new Vector3(0, 0.5f, 25);
+        GameObject shell = new GameObject("Shell");
+        GameMain.getInstance().AppendDynamicObject(shell);
+        Assert.Same(chunks[1], shell.transform.parent);
         player.transform.position = new Vector3(0, 0.5f, 45);
         Run(1);
         Assert.True(chunks[0].gameObject);
@@ -128,6 +132,7 @@ public class RuleTests
         Assert.False(chunks[0].gameObject);
         Assert.False(chunks[1].gameObject);
         Assert.False(coin);
+        Assert.False(shell);
         Assert.True(chunks[2].gameObject);
         Assert.Equal(5, level.Cast<Transform>().Count());
     }
