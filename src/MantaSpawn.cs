@@ -75,8 +75,6 @@ public class MantaSpawn : MonoBehaviour {
         {
             MantaEntry me = m_MantaList[i];
 
-            Vector3 currentPosition = me.m_GameObject.transform.position;
-
             // Translate works in local space, so each manta moves along its own -z.
             me.m_GameObject.transform.Translate(-Vector3.forward* distBetweenUpdate);
 
