@@ -142,10 +142,7 @@ public class blockController : MonoBehaviour {
 		} 
 	}
 	GameObject generateRandomObject(){
-        int minRand = 0;
-        int maxRand = objectsToCreate.Length;
-
-        GameObject go = (GameObject)GameObject.Instantiate(this.objectsToCreate[Random.Range(minRand, maxRand)], cursorPosition, this.transform.rotation);
+        GameObject go = (GameObject)GameObject.Instantiate(this.objectsToCreate[Random.Range(0, objectsToCreate.Length)], cursorPosition, this.transform.rotation);
         // New blocks start rotated by 1 to 5 steps, which is 45° to 225° at the default angle.
         go.transform.rotation *= Quaternion.AngleAxis(rotationAngle * Random.Range(1,6), Vector3.forward);
         return go;
