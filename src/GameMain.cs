@@ -110,7 +110,7 @@ class GameMain : MonoBehaviour
 
                 int i = myScorelistString.Length;
                 // The order of reading doesn't matter, because the list is sorted afterwards.
-                while ((i-- != 0))
+                while (i-- != 0)
                 {
                     if (int.Parse(myScorelistString[i]) < playerscore)
                     {
@@ -285,7 +285,7 @@ class GameMain : MonoBehaviour
             levelChunk.gameObject.transform.parent = m_levelRootGo.transform;
             // The bounds were measured where the chunk was made; they move with it.
             levelChunk.bounds.center += m_nextChunkPosition - levelChunk.gameObject.transform.position;
-            levelChunk.gameObject.transform.position = new Vector3(m_nextChunkPosition.x, m_nextChunkPosition.y,m_nextChunkPosition.z);
+            levelChunk.gameObject.transform.position = m_nextChunkPosition;
             // Chunks are laid end to end along z.
             m_nextChunkPosition.z += size.size.z;
                         
