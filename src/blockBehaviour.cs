@@ -39,9 +39,9 @@ public class blockBehaviour : MonoBehaviour {
         }
 		
 		// Child colliders tagged "collider" become solid only once the block is placed.
-		foreach(Transform resources in this.transform) {
-			if(resources.gameObject.tag == "collider"){
-				resources.gameObject.collider.isTrigger = false;
+		foreach(Transform child in this.transform) {
+			if(child.gameObject.tag == "collider"){
+				child.gameObject.collider.isTrigger = false;
 			}
 		}
 	}
