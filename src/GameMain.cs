@@ -122,14 +122,14 @@ class GameMain : MonoBehaviour
             scorelist.Sort();
 
             // Example: with 3 stored scores, 2 of them lower, this gives 66.67.
-            float ownProcent = (float)placer / Math.Max(scorelist.Count, 1) * 100;
-            ownProcent = (float)Math.Round(ownProcent, 2);
+            float ownPercent = (float)placer / Math.Max(scorelist.Count, 1) * 100;
+            ownPercent = (float)Math.Round(ownPercent, 2);
 
             GameObject.FindGameObjectWithTag("gui_game_running").GetComponent<Canvas>().enabled = false;
             GameObject.FindGameObjectWithTag("gui_game_over").GetComponent<Canvas>().enabled = true;
 
             GameObject.FindGameObjectWithTag("gui_game_over_text").GetComponent<Text>().text =
-                "Your score is " + playerscore + ". That's better than " + ownProcent + "% of all the other players.";
+                "Your score is " + playerscore + ". That's better than " + ownPercent + "% of all the other players.";
 
             // The new score is added after the percentage is computed, so it is never compared
             // with itself. It goes at the end unsorted; the next read sorts the list again.

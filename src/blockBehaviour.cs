@@ -31,8 +31,8 @@ public class blockBehaviour : MonoBehaviour {
 		this.setColor(Color.white);
 
         // Range(0, 100) yields 0..99, so the default value of 10 gives an 11% chance.
-        int proz = UnityEngine.Random.Range(0, 100);
-        if (collectible && proz <= collectiblePossibility)
+        int percent = UnityEngine.Random.Range(0, 100);
+        if (collectible && percent <= collectiblePossibility)
         {
             pos.y += 1.8f;
             Instantiate(collectible, pos, this.transform.rotation);
